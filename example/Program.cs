@@ -41,6 +41,7 @@ namespace MathMVP.Example
             var onTimesUp = Asset<GameEvent>("OnTimesUp");
             var onAnswer = Asset<AnswerGameEvent>("OnAnswer");
             database.OnCurrentQuestionUpdated = Asset<GameEvent>("OnCurrentQuestionUpdated");
+            database.OnRunOutOfQuestions = Asset<GameEvent>("OnRunOutOfQuestions");
             score.OnScoreChanged = Asset<GameEvent>("OnScoreChanged");
 
             var controller = scene.Controller = new GameObject("Controller").AddComponent<Controller>();
@@ -101,6 +102,7 @@ namespace MathMVP.Example
 
             Listen(onStart, controller.StartController, timeManager.ResetTimer);
             Listen(onTimesUp, Call(mode, "GameEnd"), controller.StopController);
+            Listen(database.OnRunOutOfQuestions, Call(mode, "GameEnd"), controller.StopController);
             Listen(controller.OnUpSelected, Call(mode, "UpSelected"));
             Listen(controller.OnLeftSelected, Call(mode, "LeftSelected"));
             Listen(controller.OnRightSelected, Call(mode, "RightSelected"));

@@ -82,10 +82,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Drops every component and all input, so that a new scene starts clean.
+        /// Disables every enabled component, as the engine does when a scene unloads, then drops them
+        /// and all input, so that a new scene starts clean.
         /// </summary>
         public static void Clear()
         {
+            foreach (var component in Components.GetRange(0, started))
+                Call(component, "OnDisable");
             Components.Clear();
             started = 0;
             Input.ReleasedKeys.Clear();

@@ -55,6 +55,32 @@ namespace MathMVP.Tests
             return scene.Mode.SoundManager.Player.clip?.name;
         }
 
+        /// <summary>
+        /// What the action prints, the engine's logged exceptions included.
+        /// </summary>
+        private static string Output(Action action)
+        {
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        private static void Upload(Scene scene, string command, string csv, params string[] lines)
+        {
+            File.WriteAllLines(csv, lines);
+            Console.SetIn(new StringReader(csv));
+            scene.Command(command);
+        }
+
         [Fact]
         public void FourUpShowsTheQuestionAndMovesTheLevelByTheAnswer()
         {
@@ -117,12 +143,16 @@ namespace MathMVP.Tests
         public void OriginalGameRaisesTheCurrentScoreAfterTheAnswerAnimation()
         {
             var scene = Start("OriginalGame");
+            var scheme = scene.QuestionDatabase.GetQuestion().Scheme;
 
-            scene.Command(Key(scene.QuestionDatabase.GetQuestion().Scheme, true));
-            Frames(3);
+            scene.Command(Key(scheme, true));
+            Frames(1);
+            scene.Command(Key(scheme, false));
+            Frames(2);
             Assert.Equal(0, scene.Settings.CurrentScore_RuntimeValue);
             Frames(1);
 
+            Assert.Equal("PositiveSound", Sound(scene));
             Assert.Equal(3, scene.Settings.CurrentScore_RuntimeValue);
         }
 
@@ -149,6 +179,38 @@ namespace MathMVP.Tests
 
             Assert.Equal("Noname", ui.HighScorePlayer.text);
             Assert.Equal("5", ui.HighScore.text);
+        }
+
+        [Fact]
+        public void RunningOutOfQuestionsEndsTheGameOrKeepsItFromStarting()
+        {
+            var scene = Scene.Build("FourUp");
+            Frames(1);
+            var csv = Path.Combine(Folder, "dialog.csv");
+            Upload(scene, "upload-data", csv, "Difficulty,QuestionText,CorrectAnswer,WrongAnswer", "1,6 * 7,42,41,40,24");
+            Upload(scene, "upload-settings", csv, "StartingDificultyLevel,2");
+
+            var output = Output(() => scene.Command("start"));
+            Assert.DoesNotContain("Exception", output);
+            Assert.False(scene.Controller.isStarted);
+
+            Upload(scene, "upload-settings", csv, "StartingDificultyLevel,1");
+            scene.Command("start");
+            Answer(scene, true);
+
+            Assert.False(scene.Controller.isStarted);
+            Assert.Equal("3", scene.UIManager.HighScore.text);
+        }
+
+        [Fact]
+        public void AListenerWithNoEventIsDisabledWhenTheSceneUnloads()
+        {
+            Scene.Build("FourUp");
+            new GameObject("Listener").AddComponent<Auxiliary.GameEventListener>();
+            new GameObject("AnswerListener").AddComponent<Auxiliary.AnswerGameEventListener>();
+            Frames(1);
+
+            Assert.DoesNotContain("Exception", Output(() => Scene.Build("FourUp")));
         }
 
         [Fact]
@@ -181,15 +243,11 @@ namespace MathMVP.Tests
             scene.Command("download");
             Assert.Equal(101, File.ReadAllLines(csv).Length);
 
-            File.WriteAllLines(csv, new[] { "Difficulty,QuestionText,CorrectAnswer,WrongAnswer", "1,6 * 7,42,41,40,24" });
-            Console.SetIn(new StringReader(csv));
-            scene.Command("upload-data");
+            Upload(scene, "upload-data", csv, "Difficulty,QuestionText,CorrectAnswer,WrongAnswer", "1,6 * 7,42,41,40,24");
             scene.Command("start");
             Assert.Equal("6 * 7", scene.GameUIManager.QuestionText.text);
 
-            File.WriteAllLines(csv, new[] { "GameLenght,90" });
-            Console.SetIn(new StringReader(csv));
-            scene.Command("upload-settings");
+            Upload(scene, "upload-settings", csv, "GameLenght,90");
             Assert.Equal(90, scene.Settings.GameLenght_RuntimeValue);
 
             var saved = File.ReadAllText(questionsFile);

@@ -28,12 +28,14 @@ namespace MathMVP.Auxiliary
         }
 
         /// <summary>
-        /// Event is dereferenced without a null check, so a listener that never got an event throws
-        /// here when disabled.
+        /// Unregisters only when an event was assigned, as OnEnable allows a listener without one.
         /// </summary>
         private void OnDisable()
         {
-            Event.UnregisterListener(this);
+            if (Event != null)
+            {
+                Event.UnregisterListener(this);
+            }
         }
 
         public void OnEventRaised(bool isCorrect, int Pos)

@@ -28,12 +28,14 @@ namespace MathMVP.Auxiliary
         }
 
         /// <summary>
-        /// Event is used without a null check, so disabling a listener that never received an event
-        /// throws.
+        /// Unregisters only when an event was assigned, as OnEnable allows a listener without one.
         /// </summary>
         private void OnDisable()
         {
-            Event.UnregisterListener(this);
+            if (Event != null)
+            {
+                Event.UnregisterListener(this);
+            }
         }
 
         public void OnEventRaised()

@@ -175,11 +175,12 @@ namespace MathMVP.Data
             String JSON = File.ReadAllText(Application.streamingAssetsPath + "/questions");
             try
             {
-                // A parse failure is swallowed and leaves the fields as they were.
+                // A parse failure is logged and leaves the fields as they were.
                 JsonUtility.FromJsonOverwrite(JSON, this);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
             }
         }
     }

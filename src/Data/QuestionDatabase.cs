@@ -21,7 +21,7 @@ namespace MathMVP.Data
         
         /// <summary>
         /// ReadAllText sits outside the try, so a missing questions file throws. Bad JSON is
-        /// ignored and leaves the list empty.
+        /// logged and leaves the list empty.
         /// </summary>
         public void OnEnable()
         {
@@ -45,18 +45,24 @@ namespace MathMVP.Data
             {
                 JsonUtility.FromJsonOverwrite(JSON, this);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
             }
         }
 
         /// <summary>
         /// The scheme is written onto the shared Question object itself, so the same question drawn
-        /// again is given its new scheme.
+        /// again is given its new scheme. With no question, OnRunOutOfQuestions is raised instead.
         /// </summary>
         public void SetQuestion(Question newQuestion, Question.AnswerScheme scheme)
         {
             currentQuestion = newQuestion;
+            if (currentQuestion == null)
+            {
+                OnRunOutOfQuestions.Raise();
+                return;
+            }
             currentQuestion.Scheme = scheme;
             OnCurrentQuestionUpdated.Raise();
         }

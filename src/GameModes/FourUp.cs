@@ -27,8 +27,8 @@ namespace MathMVP.GameModes
         }
 
         /// <summary>
-        /// The first question is looked up by the starting level alone and is null if no question
-        /// has that level.
+        /// The first question is looked up by the starting level alone; if no question has that
+        /// level, the game does not start.
         /// </summary>
         public void StartGame()
         {
@@ -38,6 +38,8 @@ namespace MathMVP.GameModes
             highScore = 0;
 
             QuestionDatabase.SetQuestion(QuestionDatabase.LoadedQuestions.Find(q => q.Difficulty == currentDificultyLevel), SetAnswerSchemeForNewQuestion(4));
+            if (QuestionDatabase.GetQuestion() == null)
+                return;
             wasLastQuestionRight = false;
             isStarted = true;
             OnStart.Raise();

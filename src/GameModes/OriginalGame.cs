@@ -27,8 +27,8 @@ namespace MathMVP.GameModes
         }
 
         /// <summary>
-        /// The first question is the one whose level matches the starting level and is null if
-        /// there is none.
+        /// The first question is the one whose level matches the starting level; if there is none,
+        /// the game does not start.
         /// </summary>
         public void StartGame()
         {
@@ -38,38 +38,52 @@ namespace MathMVP.GameModes
             highScore = 0;
 
             QuestionDatabase.SetQuestion(QuestionDatabase.LoadedQuestions.Find(q => q.Difficulty == currentDificultyLevel), SetAnswerSchemeForNewQuestion(4));
+            if (QuestionDatabase.GetQuestion() == null)
+                return;
             wasLastQuestionRight = false;
             isStarted = true;
             OnStart.Raise();
         }
 
         /// <summary>
-        /// Unlike FourUp and ThreeUp there is no lockTime check, so every frame a button or stick
-        /// is held raises another answer and overwrites the result.
+        /// As in FourUp and ThreeUp, only the first press of a question counts, so a held button or
+        /// stick does not raise another answer and overwrite the result.
         /// </summary>
         public void UpSelected()
         {
-            OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Up, 1);
-            wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Up;
+            if (!lockTime)
+            {
+                OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Up, 1);
+                wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Up;
+            }
             lockTime = true;
         }
         public void DownSelected()
         {
-            OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Down, 4);
-            wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Down;
+            if (!lockTime)
+            {
+                OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Down, 4);
+                wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Down;
+            }
             lockTime = true;
         }
         
         public void RightSelected()
         {
-            OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Right, 3);
-            wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Right;
+            if (!lockTime)
+            {
+                OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Right, 3);
+                wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Right;
+            }
             lockTime = true;
         }
         public void LeftSelected()
         {
-            OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Left, 2);
-            wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Left;
+            if (!lockTime)
+            {
+                OnAnswer.Raise(QuestionDatabase.GetQuestion().Scheme.Left, 2);
+                wasLastQuestionRight = QuestionDatabase.GetQuestion().Scheme.Left;
+            }
             lockTime = true;
         }
 

@@ -43,6 +43,8 @@ namespace MathMVP.GameModes
             // Three answers are used, so the correct answer is never placed on Down; this mode has
             // no DownSelected.
             QuestionDatabase.SetQuestion(QuestionDatabase.LoadedQuestions.Find(q => q.Difficulty == currentDificultyLevel), SetAnswerSchemeForNewQuestion(3));
+            if (QuestionDatabase.GetQuestion() == null)
+                return;
             
             wasLastQuestionRight = false;
             isStarted = true;
