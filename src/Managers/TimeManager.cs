@@ -25,7 +25,7 @@ namespace MathMVP.Managers
             // Once the time is up, the event is raised on every frame until the timer is reset, so
             // listeners must handle being called repeatedly.
             timeCounter += Time.deltaTime;
-            if (timeCounter >= (float)Totaltime)
+            if (timeCounter >= Totaltime)
             {
                 OnTimesUp.Raise();
             }
