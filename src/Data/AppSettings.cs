@@ -163,8 +163,7 @@ namespace MathMVP.Data
         /// </summary>
         public void SaveValues()
         {
-            var jsonString = JsonUtility.ToJson(this);
-            File.WriteAllText(Application.streamingAssetsPath + "/questions", jsonString);
+            File.WriteAllText(Application.streamingAssetsPath + "/questions", JsonUtility.ToJson(this));
         }
 
         /// <summary>

@@ -49,8 +49,7 @@ namespace MathMVP.Data
         
         private void Save()
         {
-            var jsonString = JsonUtility.ToJson(this);
-            File.WriteAllText(Application.streamingAssetsPath + "/highscore", jsonString);
+            File.WriteAllText(Application.streamingAssetsPath + "/highscore", JsonUtility.ToJson(this));
         }
 
         /// <summary>
@@ -59,12 +58,9 @@ namespace MathMVP.Data
         /// </summary>
         private void Load()
         {
-            string JSON = String.Empty;
-            
             try
             {
-                JSON = File.ReadAllText(Application.streamingAssetsPath + "/highscore");
-                JsonUtility.FromJsonOverwrite(JSON, this);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.streamingAssetsPath + "/highscore"), this);
             }
             catch (Exception)
             {

@@ -31,8 +31,7 @@ namespace MathMVP.Data
 
         public void SaveValues()
         {
-            var jsonString = JsonUtility.ToJson(this);
-            File.WriteAllText(Application.streamingAssetsPath + "/questions", jsonString);
+            File.WriteAllText(Application.streamingAssetsPath + "/questions", JsonUtility.ToJson(this));
         }
 
         /// <summary>
